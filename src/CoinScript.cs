@@ -1,0 +1,22 @@
+using UnityEngine;
+[System.Serializable]
+public class CoinScript : MonoBehaviour
+{
+    public CoinScript()
+    {
+    }
+    /// <summary>
+    /// Only objects tagged "Player" collect the coin. Destroying it right away stops it paying out
+    /// twice.
+    /// </summary>
+    public virtual void  OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.tag == "Player")
+        {
+            buttonguiscript x;
+            x = ((buttonguiscript)(Object.FindObjectOfType(typeof(buttonguiscript))));
+            x.giveMoney(5);
+            Object.Destroy(this.gameObject);
+        }
+    }
+}
