@@ -63,7 +63,7 @@ public class buttonguiscript : MonoBehaviour {
 		Rect healthGROUPRect = healthOBJRect;
         // The group width is scaled by the health fraction and clips the fill, e.g. 50 of 100
         // health shows half the bar.
-        healthGROUPRect.width = healthGROUPRect.width * (healthValue / healthMax);
+        healthGROUPRect.width = healthGROUPRect.width / 2f * (healthValue / healthMax);
 		
 		GUI.BeginGroup(healthGROUPRect);
 		
