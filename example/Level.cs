@@ -12,7 +12,7 @@ public static class Level
 	
 	static Texture2D Art( string name )
 	{
-		return new Texture2D( 1, 1 ) { name = name };
+		return new Texture2D { name = name };
 	}
 	
 	static GameObject Place( string name, float x, float z )

@@ -23,7 +23,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	/// <summary>
 	/// Fed by the host: axes and buttons hold until changed; keys and the click last one frame.
