@@ -90,7 +90,7 @@ public class PlayerWeaponScript : MonoBehaviour
 		clone = Instantiate(casingprefab, casingspawn.position, casingspawn.rotation) as GameObject;
 		
 		clone.rigidbody.AddForceAtPosition (casingspawn.forward * UnityEngine.Random.Range (10,20), casingspawn.position + new Vector3 (UnityEngine.Random.Range (-1,1),0,0));
-		clone.rigidbody.AddForce (casingspawn.forward*UnityEngine.Random.Range (3, 4),ForceMode.Impulse);
+		clone.rigidbody.AddForce (casingspawn.forward*UnityEngine.Random.Range (3f, 4f),ForceMode.Impulse);
 	}
 	
 	public IEnumerator MuzzleFlash()

@@ -134,6 +134,7 @@ public class SidescrollControl : MonoBehaviour
 			}
 			else
 			{
+				transform.Rotate(new Vector3(0, targetAngle - currentAngle, 0)); 
 				currentAngle = targetAngle;
 				if( targetAngle < 91 )
 					facingRight = true;

@@ -189,7 +189,7 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 		if(game.gameStarted) {
 		// Cooldown only advances after the game starts; once the button is ready it returns 0, so
 		// the timer stops growing until fired.
-		if(r == 2)
+		if(r == 2 && Event.current.type == EventType.Repaint)
 			PlayerSpecial1Time+=Time.deltaTime;
 		else if(r==1)
 			PlayerSpecial1Time = 0;
@@ -201,7 +201,7 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 		
 		
 		if(game.gameStarted) {
-		if(r == 2)
+		if(r == 2 && Event.current.type == EventType.Repaint)
 			PlayerSpecial2Time+=Time.deltaTime;
 		else if(r==1)
 			PlayerSpecial2Time = 0;
@@ -221,7 +221,7 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 		GUI.Label (new Rect (0,Screen.height-112,100,32), "Gold " + playerGoldToInt);
 		
 		// Gold generation based on time
-		if(game.gameStarted)
+		if(game.gameStarted && Event.current.type == EventType.Repaint)
 		playerGold += goldGenerationSpeed * Time.deltaTime;
 		
 		

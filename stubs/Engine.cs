@@ -66,12 +66,16 @@ namespace UnityEngine
 				if( s.camera )
 					Send( s, "OnPreCull" );
 			GUI.drawn.Clear();
-			foreach( var s in scripts )
-				if( s.enabled )
-				{
-					Send( s, "OnGUI" );
-					GUI.RunWindows();
-				}
+			foreach( var type in Input.click == null ? new[] { EventType.Layout, EventType.Repaint } : new[] { EventType.Layout, EventType.MouseUp, EventType.Layout, EventType.Repaint } )
+			{
+				Event.current.type = type;
+				foreach( var s in scripts )
+					if( s.enabled )
+					{
+						Send( s, "OnGUI" );
+						GUI.RunWindows();
+					}
+			}
 			Triggers();
 			foreach( var g in live.Where( g => g.doomed ).ToList() )
 			{

@@ -32,6 +32,18 @@ namespace UnityEngine
 		public GUIStyle GetStyle( string styleName ) => new GUIStyle { name = styleName };
 	}
 
+	public enum EventType { Layout, MouseUp, Repaint }
+
+	/// <summary>
+	/// As in Unity, OnGUI runs once per event: a layout before each, a mouse-up for a click, and a
+	/// repaint last in the frame.
+	/// </summary>
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type;
+	}
+
 	public struct Drawn
 	{
 		public string kind, text, image;
@@ -75,13 +87,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Records the item; true when this frame's click falls inside it.
+		/// Records the item on a repaint; true on a click's mouse-up inside it.
 		/// </summary>
 		internal static bool Draw( string kind, Rect r, GUIContent content )
 		{
 			var v = Visible( r );
-			drawn.Add( new Drawn { kind = kind, rect = v, text = content.text, image = content.image ? content.image.name : null, color = color } );
-			return Input.click is Vector2 p && v.Contains( p );
+			if( Event.current.type == EventType.Repaint )
+				drawn.Add( new Drawn { kind = kind, rect = v, text = content.text, image = content.image ? content.image.name : null, color = color } );
+			return Event.current.type == EventType.MouseUp && Input.click is Vector2 p && v.Contains( p );
 		}
 
 		public static bool Button( Rect position, string text ) => Draw( "button", position, new GUIContent( text ) );

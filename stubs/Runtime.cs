@@ -110,5 +110,6 @@ namespace UnityEngine
 		/// The max is excluded.
 		/// </summary>
 		public static int Range( int min, int max ) => numbers.Next( min, max );
+		public static float Range( float min, float max ) => min + (float)numbers.NextDouble() * ( max - min );
 	}
 }

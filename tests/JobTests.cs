@@ -215,7 +215,7 @@ public class JobTests
 		var near = Enemy( -9, 1000 );
 		near.moveSpeed = 0;
 		Click( 810, 64 );
-		Assert.Equal( 0, gui.PlayerSpecial1Time );
+		Assert.Equal( Frame, gui.PlayerSpecial1Time, 3 );
 		Assert.NotNull( GameObject.Find( "Grenade" ) );
 		Run( 2.1f );
 		Assert.True( near.health <= 900 );

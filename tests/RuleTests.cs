@@ -61,7 +61,7 @@ public class RuleTests
 		for( int i = 0; i < 5; i++ )
 			Click( 360, 600 );
 		Assert.Equal( 4, gui.goldUpgradeLevel );
-		Assert.InRange( gui.playerGold, 700, 701 );
+		Assert.InRange( gui.playerGold, 700, 701.1 );
 		gui.playerGold = 0;
 		Run( Frame );
 		var max = GUI.drawn.Single( d => d.text == "MAX" );
