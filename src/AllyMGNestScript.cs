@@ -20,9 +20,6 @@ public class AllyMGNestScript : MonoBehaviour
     private Transform tran;
     public AudioSource gunshotAudio;
     public float damage;
-    public AllyMGNestScript()
-    {
-    }
     public virtual void  Start()
     {
         tran = transform;

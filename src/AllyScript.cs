@@ -29,9 +29,6 @@ public class AllyScript : MonoBehaviour
     public float maxHealth;
     private bool dying;
     public float damage;
-    public AllyScript()
-    {
-    }
     public virtual void  Start()
     {
         tran = transform;

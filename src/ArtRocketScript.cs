@@ -4,9 +4,6 @@ public class ArtRocketScript : MonoBehaviour
 {
     public GameObject explosion;
     public float damage;
-    public ArtRocketScript()
-    {
-    }
     public virtual void  Start()
     {
         int i;

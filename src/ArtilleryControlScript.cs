@@ -7,9 +7,6 @@ public class ArtilleryControlScript : MonoBehaviour
     private float fireTime;
     public bool isActive;
     public GameObject mortarprefab;
-    public ArtilleryControlScript()
-    {
-    }
     public virtual void  Start()
     {
         // Each upgrade level cuts the reload by 0.25 s. Level 2 gives 13.5 s and level 4 gives 13

@@ -2,9 +2,6 @@ using UnityEngine;
 [System.Serializable]
 public class CoinScript : MonoBehaviour
 {
-    public CoinScript()
-    {
-    }
     /// <summary>
     /// Only objects tagged "Player" collect the coin. Destroying it right away stops it paying out
     /// twice.

@@ -33,9 +33,6 @@ public class EnemyScript : MonoBehaviour
     public float health;
     private bool dying;
     public float damage;
-    public EnemyScript()
-    {
-    }
     public virtual void  Start()
     {
         tran = transform;

@@ -6,9 +6,6 @@ public class EnemySpawner : MonoBehaviour
     public GameObject[] enemyPrefabs;
     public GameControllerScript game;
     private float spawnTime;
-    public EnemySpawner()
-    {
-    }
     public virtual void  Update()
     {
         // Overshoot past the interval is dropped when the timer resets, so spawns drift later by

@@ -5,8 +5,6 @@ using UnityEngine;
 public class GUIUtilities
 {
 
-    public GUIUtilities() { }
-
     public static void DrawShadowLabel ( Rect screenRect, string text )
     {
         DrawShadowLabel(screenRect, new GUIContent(text), null as GUIStyle);
