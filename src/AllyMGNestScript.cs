@@ -23,7 +23,7 @@ public class AllyMGNestScript : MonoBehaviour
     public virtual void  Start()
     {
         tran = transform;
-        _animation = ((Animation)(transform.GetComponent(typeof(Animation))));
+        _animation = (Animation)transform.GetComponent(typeof(Animation));
     }
     public virtual void  Update()
     {

@@ -32,14 +32,13 @@ public class AllyScript : MonoBehaviour
     public virtual void  Start()
     {
         tran = transform;
-        _animation = ((Animation)(transform.GetComponent(typeof(Animation))));
+        _animation = (Animation)transform.GetComponent(typeof(Animation));
     }
     public virtual void  Update()
     {
         if (!dying)
         {
             int x;
-            x = default(int);
             if (isMedic)
             {
                 x = (int)game.closestAllyX;
@@ -83,13 +82,9 @@ public class AllyScript : MonoBehaviour
                 {
                     _animation[runAnimation.name].speed = 1;
                     _animation.CrossFade(runAnimation.name);
-                    ;
-                    var convertedVariable = transform.position.x + moveSpeed * Time.deltaTime;
-                    {
-                        var pos = transform.position;
-                        pos.x = convertedVariable;
-                        transform.position = pos;
-                    };
+                    var pos = transform.position;
+                    pos.x += moveSpeed * Time.deltaTime;
+                    transform.position = pos;
                 }
                 else
                 {
@@ -113,7 +108,7 @@ public class AllyScript : MonoBehaviour
     public virtual void  SpawnCasing()
     {
         GameObject casing;
-        casing = ((GameObject)(Object.Instantiate(casingprefab, casingspawn.position, casingspawn.rotation) as GameObject));
+        casing = Object.Instantiate(casingprefab, casingspawn.position, casingspawn.rotation) as GameObject;
         // Random.Range with int arguments excludes the max, so the force is 10 to 19 and the x
         // offset is -1 or 0.
         casing.rigidbody.AddForceAtPosition(casingspawn.forward * Random.Range(10, 20), casingspawn.position + new Vector3(Random.Range(-1, 1), 0, 0));

@@ -26,7 +26,6 @@ public class ArtilleryControlScript : MonoBehaviour
         if (isActive)
         {
             int x;
-            x = default(int);
             x = (int)game.closestEnemyX;
             // The timer only advances while the closest enemy is left of x = 22.
             if (x < 22)
@@ -45,8 +44,7 @@ public class ArtilleryControlScript : MonoBehaviour
     }
     public virtual void  FireArtillery()
     {
-        GameObject bullet;
         // The shell spawns at height 5, just under the rocket's 5.1 detonation height.
-        bullet = ((GameObject)(Object.Instantiate(mortarprefab, new Vector3(game.closestEnemyX, 5, 0), Quaternion.identity)));
+        Object.Instantiate(mortarprefab, new Vector3(game.closestEnemyX, 5, 0), Quaternion.identity);
     }
 }

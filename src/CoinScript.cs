@@ -11,7 +11,7 @@ public class CoinScript : MonoBehaviour
         if (other.gameObject.tag == "Player")
         {
             buttonguiscript x;
-            x = ((buttonguiscript)(Object.FindObjectOfType(typeof(buttonguiscript))));
+            x = (buttonguiscript)Object.FindObjectOfType(typeof(buttonguiscript));
             x.giveMoney(5);
             Object.Destroy(this.gameObject);
         }

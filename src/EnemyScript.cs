@@ -36,7 +36,7 @@ public class EnemyScript : MonoBehaviour
     public virtual void  Start()
     {
         tran = transform;
-        _animation = ((Animation)(transform.GetComponent(typeof(Animation))));
+        _animation = (Animation)transform.GetComponent(typeof(Animation));
     }
     public virtual void  Update()
     {
@@ -104,14 +104,10 @@ public class EnemyScript : MonoBehaviour
                 {
                     _animation[runAnimation.name].speed = 1;
                     _animation.CrossFade(runAnimation.name);
-                    ;
                     // Enemies move toward negative x, the opposite of allies.
-                    var convertedVariable = tran.position.x - moveSpeed * Time.deltaTime;
-                    {
-                        var pos = tran.position;
-                        pos.x = convertedVariable;
-                        tran.position = pos;
-                    };
+                    var pos = tran.position;
+                    pos.x -= moveSpeed * Time.deltaTime;
+                    tran.position = pos;
                 }
             }
             // The position is reported every frame the enemy is alive.
@@ -121,7 +117,7 @@ public class EnemyScript : MonoBehaviour
     public virtual void  SpawnCasing()
     {
         GameObject casing;
-        casing = ((GameObject)(Object.Instantiate(casingprefab, casingspawn.position, casingspawn.rotation) as GameObject));
+        casing = Object.Instantiate(casingprefab, casingspawn.position, casingspawn.rotation) as GameObject;
         // The int overloads give a force of 10 to 19 and an x offset of -1 or 0.
         casing.rigidbody.AddForceAtPosition(casingspawn.forward * Random.Range(10, 20), casingspawn.position + new Vector3(Random.Range(-1, 1), 0, 0));
         casing.rigidbody.AddForce(casingspawn.forward * Random.Range(3, 4), ForceMode.Impulse);
@@ -159,7 +155,7 @@ public class EnemyScript : MonoBehaviour
         {
             Debug.Log("counted");
             RocketScript rs;
-            rs = ((RocketScript)(other.gameObject.GetComponent(typeof(RocketScript))));
+            rs = (RocketScript)other.gameObject.GetComponent(typeof(RocketScript));
             ApplyDamage(rs.damage);
         }
     }

@@ -20,16 +20,14 @@ public class EnemySpawner : MonoBehaviour
     public virtual void  spawnEnemy()
     {
         GameObject newEnemy;
-        newEnemy = null;
         float rand;
-        rand = default(float);
         // The int overload gives 0 to 9, so the z offset is 0.0 to 0.9 in steps of 0.1.
         rand = Random.Range(0, 10);
         rand /= 10;
         // Only the first prefab in enemyPrefabs is ever spawned.
-        newEnemy = ((GameObject)(Object.Instantiate(enemyPrefabs[0], transform.position + new Vector3(0, 0, rand), transform.rotation) as GameObject));
+        newEnemy = Object.Instantiate(enemyPrefabs[0], transform.position + new Vector3(0, 0, rand), transform.rotation) as GameObject;
         EnemyScript enemyScript;
-        enemyScript = ((EnemyScript)(newEnemy.GetComponent(typeof(EnemyScript))));
+        enemyScript = (EnemyScript)newEnemy.GetComponent(typeof(EnemyScript));
         // The spawned enemy reads game every frame, so it must be set before its first Update.
         enemyScript.game = game;
     }

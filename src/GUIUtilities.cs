@@ -7,7 +7,7 @@ public class GUIUtilities
 
     public static void DrawShadowLabel ( Rect screenRect, string text )
     {
-        DrawShadowLabel(screenRect, new GUIContent(text), null as GUIStyle);
+        DrawShadowLabel(screenRect, new GUIContent(text), null);
     }
 
     public static void DrawShadowLabel ( Rect screenRect, string text, GUIStyle style)
@@ -22,7 +22,7 @@ public class GUIUtilities
     public static void DrawShadowLabel ( Rect screenRect, GUIContent content, GUIStyle style )
     {
         // The current color is saved so the shadow's black can be undone afterward.
-        Vector4 fgColor = (Vector4) GUI.color;
+        Vector4 fgColor = GUI.color;
         // background (shadow, just black text)
         Rect bgRect = new Rect(screenRect.x+2, screenRect.y+2, screenRect.width, screenRect.height);
         // The shadow keeps the current alpha so fading labels fade their shadow too.

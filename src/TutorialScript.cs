@@ -45,13 +45,9 @@ public class TutorialScript : MonoBehaviour
 		{
 			// Same spawning as EndTutorial: the spawner and wave script need the game reference
 			// before play begins.
-			GameObject spawn = null;
-			EnemySpawner spawnScript = null;
-			WaveDefinitionScript waveDef = null;
-		
-			spawn = (GameObject)Instantiate(enemySpawner, enemySpawnLocation.position, enemySpawnLocation.rotation);
-			spawnScript = spawn.GetComponent(typeof(EnemySpawner)) as EnemySpawner;
-			waveDef = spawn.GetComponent(typeof(WaveDefinitionScript)) as WaveDefinitionScript;
+			GameObject spawn = (GameObject)Instantiate(enemySpawner, enemySpawnLocation.position, enemySpawnLocation.rotation);
+			EnemySpawner spawnScript = spawn.GetComponent(typeof(EnemySpawner)) as EnemySpawner;
+			WaveDefinitionScript waveDef = spawn.GetComponent(typeof(WaveDefinitionScript)) as WaveDefinitionScript;
 			
 			spawnScript.game = game;
 			waveDef.game = game;
@@ -119,13 +115,9 @@ public class TutorialScript : MonoBehaviour
 			// Restores normal time in case it was paused or slowed while the tutorial was shown.
 			Time.timeScale = 1;
 			
-			GameObject spawn = null;
-			EnemySpawner spawnScript = null;
-			WaveDefinitionScript waveDef = null;
-		
-			spawn = (GameObject)Instantiate(enemySpawner, enemySpawnLocation.position, enemySpawnLocation.rotation);
-			spawnScript = spawn.GetComponent(typeof(EnemySpawner)) as EnemySpawner;
-			waveDef = spawn.GetComponent(typeof(WaveDefinitionScript)) as WaveDefinitionScript;
+			GameObject spawn = (GameObject)Instantiate(enemySpawner, enemySpawnLocation.position, enemySpawnLocation.rotation);
+			EnemySpawner spawnScript = spawn.GetComponent(typeof(EnemySpawner)) as EnemySpawner;
+			WaveDefinitionScript waveDef = spawn.GetComponent(typeof(WaveDefinitionScript)) as WaveDefinitionScript;
 			
 			spawnScript.game = game;
 			waveDef.game = game;

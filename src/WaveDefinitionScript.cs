@@ -86,16 +86,12 @@ public class WaveDefinitionScript : MonoBehaviour {
 	
 	public void spawnEnemy(int id, int hp, int dam) {
 		
-		GameObject spawnedCreature = null;
-		
-		float randomZ = 0;	
-		randomZ = Random.Range(0,10);
+		float randomZ = Random.Range(0,10);
 		// The integer Range gives 0..9, so the z offset is one of 0.0, 0.1 … 0.9.
 		randomZ/=10;
 		
-		spawnedCreature = Instantiate(enemyPrefabs[id], transform.position + new Vector3(0,0,randomZ), transform.rotation) as GameObject;
-		EnemyScript enemy = null;
-		enemy = spawnedCreature.GetComponent(typeof(EnemyScript)) as EnemyScript;
+		GameObject spawnedCreature = Instantiate(enemyPrefabs[id], transform.position + new Vector3(0,0,randomZ), transform.rotation) as GameObject;
+		EnemyScript enemy = spawnedCreature.GetComponent(typeof(EnemyScript)) as EnemyScript;
 		enemy.game = game;
 		
 		enemy.health = hp;

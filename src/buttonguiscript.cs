@@ -110,8 +110,7 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 		// seconds left, rounded.
 		if(time>20f) {
 			if (GUI.Button (rect, "Grenade")) {
-					GameObject spawnedCreature = null;
-					spawnedCreature = Instantiate(grenadePrefab, player.position + new Vector3(0.5f,1.2f,0), Quaternion.Euler(318,78,0)) as GameObject;
+					GameObject spawnedCreature = Instantiate(grenadePrefab, player.position + new Vector3(0.5f,1.2f,0), Quaternion.Euler(318,78,0)) as GameObject;
 					spawnedCreature.rigidbody.AddForceAtPosition(spawnedCreature.transform.forward*Random.Range(10, 20), spawnedCreature.transform.position + new Vector3(0,0.4f,0));
       				spawnedCreature.rigidbody.AddForce(spawnedCreature.transform.forward*Random.Range(6, 8), ForceMode.Impulse);
 			return 1;	     
@@ -215,9 +214,8 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 		drawChopperHealth(new Rect (0,80,187,60), game.chopperHealth, game.maxChopperHealth);
 		
 		// Player's gold count
-		int playerGoldToInt = 0;
 		// Gold is kept as a float for smooth generation and truncated for display.
-		playerGoldToInt = (int)playerGold;
+		int playerGoldToInt = (int)playerGold;
 		GUI.Label (new Rect (0,Screen.height-112,100,32), "Gold " + playerGoldToInt);
 		
 		// Gold generation based on time
@@ -243,26 +241,24 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 				else
 					GUI.Label (new Rect (64*i,Screen.height-80,64,80), new GUIContent(unitPrices[i].ToString(), unitIconsDisabled[i]));
 		
-		int temp = goldUpgradeLevel;
-		
 		// Levels 0 to 3 can be bought, so goldUpgradePrices needs four entries; each purchase
 		// multiplies speed by 1.45, e.g. 10 becomes 14.5, then about 21.
 		if(goldUpgradeLevel>3)
 		GUI.Label (new Rect (328,Screen.height-80,64,80), new GUIContent("MAX", goldIconDisabled));
 		else
 		{
-		if(playerGold >= goldUpgradePrices[temp])
-			{if (GUI.Button (new Rect (328,Screen.height-80,64,80), new GUIContent(goldUpgradePrices[temp].ToString(), goldIconEnabled)))
+		if(playerGold >= goldUpgradePrices[goldUpgradeLevel])
+			{if (GUI.Button (new Rect (328,Screen.height-80,64,80), new GUIContent(goldUpgradePrices[goldUpgradeLevel].ToString(), goldIconEnabled)))
 			{
 				if(game.gameStarted)
 				{
-					playerGold-=goldUpgradePrices[temp];
+					playerGold-=goldUpgradePrices[goldUpgradeLevel];
 					goldUpgradeLevel++;
 					goldGenerationSpeed*=1.45f;
 				}
 			}}
 		else
-			GUI.Label (new Rect (328,Screen.height-80,64,80), new GUIContent(goldUpgradePrices[temp].ToString(), goldIconDisabled));
+			GUI.Label (new Rect (328,Screen.height-80,64,80), new GUIContent(goldUpgradePrices[goldUpgradeLevel].ToString(), goldIconDisabled));
 		
 		}
 		}
@@ -279,15 +275,11 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 	
 	public void spawnAlly(int id) {
 		
-		GameObject spawnedCreature = null;
-		
-		float randomZ = 0;	
-		randomZ = Random.Range(0,10);
+		float randomZ = Random.Range(0,10);
 		randomZ/=10;
 		
-		spawnedCreature = Instantiate(unitPrefabs[id], allySpawnTrans.position + new Vector3(0,0,randomZ), allySpawnTrans.rotation) as GameObject;
-		AllyScript ally = null;
-		ally = spawnedCreature.GetComponent(typeof(AllyScript)) as AllyScript;
+		GameObject spawnedCreature = Instantiate(unitPrefabs[id], allySpawnTrans.position + new Vector3(0,0,randomZ), allySpawnTrans.rotation) as GameObject;
+		AllyScript ally = spawnedCreature.GetComponent(typeof(AllyScript)) as AllyScript;
 		
 		// Health and maxHealth share one value, so the ally starts at full health.
 		ally.health = ally.maxHealth = unitHealths[id];
