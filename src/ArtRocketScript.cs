@@ -6,10 +6,10 @@ public class ArtRocketScript : MonoBehaviour
     public float damage;
     public virtual void  Start()
     {
-        int i;
-        i = PlayerPrefs.GetInt("PlayerUpgrade_Artillery") - 1;
+        int upgradeLevel;
+        upgradeLevel = PlayerPrefs.GetInt("PlayerUpgrade_Artillery") - 1;
         // Upgrade level 1 gives 50 damage and level 3 gives 50 × 1.3² = 84.5.
-        damage = 50 * Mathf.Pow(1.3f, i);
+        damage = 50 * Mathf.Pow(1.3f, upgradeLevel);
     }
     public virtual void  Update()
     {
@@ -17,15 +17,15 @@ public class ArtRocketScript : MonoBehaviour
         if (transform.position.y < 5.1f)
         {
             Instantiate(explosion, transform.position, Quaternion.identity);
-            float epic;
-            epic = transform.position.x;
+            float thisx;
+            thisx = transform.position.x;
             EnemyScript[] enemies;
             enemies = (Object.FindObjectsOfType(typeof(EnemyScript)) as EnemyScript[]);
             if (enemies != null)
             {
                 foreach (EnemyScript enemy in enemies)
                 {
-                    if (Mathf.Abs(enemy.transform.position.x - epic) < 2.5f)
+                    if (Mathf.Abs(enemy.transform.position.x - thisx) < 2.5f)
                     {
                         enemy.ApplyDamage(damage);
                     }

@@ -10,9 +10,9 @@ public class CoinScript : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
         {
-            buttonguiscript x;
-            x = (buttonguiscript)Object.FindObjectOfType(typeof(buttonguiscript));
-            x.giveMoney(5);
+            buttonguiscript button;
+            button = (buttonguiscript)Object.FindObjectOfType(typeof(buttonguiscript));
+            button.giveMoney(5);
             Object.Destroy(this.gameObject);
         }
     }

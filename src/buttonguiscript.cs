@@ -110,9 +110,9 @@ public void drawChopperHealth(Rect screenRect, float healthValue, float healthMa
 		// seconds left, rounded.
 		if(time>20f) {
 			if (GUI.Button (rect, "Grenade")) {
-					GameObject spawnedCreature = Instantiate(grenadePrefab, player.position + new Vector3(0.5f,1.2f,0), Quaternion.Euler(318,78,0)) as GameObject;
-					spawnedCreature.rigidbody.AddForceAtPosition(spawnedCreature.transform.forward*Random.Range(10, 20), spawnedCreature.transform.position + new Vector3(0,0.4f,0));
-      				spawnedCreature.rigidbody.AddForce(spawnedCreature.transform.forward*Random.Range(6, 8), ForceMode.Impulse);
+					GameObject grenade = Instantiate(grenadePrefab, player.position + new Vector3(0.5f,1.2f,0), Quaternion.Euler(318,78,0)) as GameObject;
+					grenade.rigidbody.AddForceAtPosition(grenade.transform.forward*Random.Range(10, 20), grenade.transform.position + new Vector3(0,0.4f,0));
+      				grenade.rigidbody.AddForce(grenade.transform.forward*Random.Range(6, 8), ForceMode.Impulse);
 			return 1;	     
 	        }
 		}
